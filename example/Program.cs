@@ -42,12 +42,9 @@ public class Game
                 break;
             case "drag":
                 Input.touches = new[] { new Touch { phase = TouchPhase.Moved, deltaPosition = new Vector2(float.Parse(word[1]), 0) } };
-                Engine.Frame(FrameTime);
-                Input.touches = new Touch[0];
                 break;
             case "esc":
                 Input.Press(KeyCode.Escape);
-                Engine.Frame(FrameTime);
                 break;
             case "click":
                 string[] call = word[1].Split('.');
@@ -72,6 +69,12 @@ public class Game
                 break;
             default:
                 return Commands;
+        }
+        // The hands act within one frame, as the engine's input and UI events do.
+        if (word[0] != "run" && word[0] != "axis")
+        {
+            Engine.Frame(FrameTime);
+            Input.touches = new Touch[0];
         }
         return (sounds + sparks > 0 ? $"bounce sound x{sounds}, Blue particles x{sparks}\n" : "") + Show();
     }
@@ -115,8 +118,8 @@ public class Game
     public static string Below(bollMove move)
     {
         Vector3 ball = move.boll.transform.position;
-        GameObject lay = move.laycreat.layfatherList.Where(l => l != null && l.transform.position.y < ball.y - 0.3f)
-            .OrderByDescending(l => l.transform.position.y).FirstOrDefault();
+        GameObject lay = move.laycreat.layfatherList.Where(l => l != null && l.transform.position.y < ball.y - 0.3f
+            && l.GetComponentsInChildren<Collider>().Any(c => c.enabled)).OrderByDescending(l => l.transform.position.y).FirstOrDefault();
         if (lay == null)
         {
             return "nothing";
