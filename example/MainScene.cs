@@ -140,6 +140,7 @@ public static class MainScene
         levels.levelstext = (RectTransform)Label("levelstext", levelUI, true).transform;
         levels.levelstext.anchoredPosition3D = new Vector3(900, 0, 0);
         levels.skybox = new Material("skybox");
+        levels.skybox.SetColor("_EmisColor", new Color(1, 1, 1));
         levels.skyboxtexture = new Texture[10];
         for (int i = 0; i < 10; i++)
         {

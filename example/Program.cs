@@ -118,7 +118,7 @@ public class Game
     public static string Below(bollMove move)
     {
         Vector3 ball = move.boll.transform.position;
-        GameObject lay = move.laycreat.layfatherList.Where(l => l != null && l.transform.position.y < ball.y - 0.3f
+        GameObject lay = move.laycreat.layfatherList.Where(l => l != null && l.transform.position.y < ball.y - 0.25f
             && l.GetComponentsInChildren<Collider>().Any(c => c.enabled)).OrderByDescending(l => l.transform.position.y).FirstOrDefault();
         if (lay == null)
         {

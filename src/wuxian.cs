@@ -49,7 +49,7 @@ public class wuxian : MonoBehaviour
     private Color c = new Color(1,1,1f);
 
     private Color[] bancolor =
-    {new Color(643f,0.467f,0.975f),new Color(1,0.376f,0.761f),new Color(0.875f,0.51f,0.282f),new Color(0.627f,0.455f,1),new Color(0.478f,0.604f,1),
+    {new Color(0.643f,0.467f,0.975f),new Color(1,0.376f,0.761f),new Color(0.875f,0.51f,0.282f),new Color(0.627f,0.455f,1),new Color(0.478f,0.604f,1),
     new Color(0.984f,0.56f,0.769f),new Color(0.729f,0.521f,0.784f),new Color(0.463f,0.855f,0.835f),new Color(0.514f,0.706f,1),new Color(0.949f,0.459f,0.439f)
     };
     private Color d = new Color(0, 0, 0f);

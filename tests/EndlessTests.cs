@@ -107,18 +107,4 @@ public class EndlessTests : Play
         Assert.Equal(3 + 2, Ball.score);
         Assert.All(fourth.GetComponentsInChildren<MeshRenderer>(), r => Assert.Equal("green (Instance)", r.material.name));
     }
-
-    static float Flat(Vector3 v) => new Vector3(v.x, 0, v.z).magnitude;
-
-    // Paints the tile that the ball comes down on red, as the tower builder does, and plays until the ball lands on it.
-    void FailOnRed(out GameObject tile)
-    {
-        tile = Lays.layfatherList.Where(l => l != null).Select(TileUnderBall)
-            .First(t => t.GetComponent<Collider>().enabled && Flat(t.transform.position - Ball.boll.transform.position) < 0.2f);
-        tile.GetComponent<MeshRenderer>().material = Resources.Load<Material>("red");
-        for (int i = 0; i < 200 && !Ball.relifefather.activeSelf; i++)
-        {
-            game.Do("run 1");
-        }
-    }
 }

@@ -18,8 +18,21 @@ public abstract class Play
     // The tile of a layer nearest to straight under the ball.
     protected static GameObject TileUnderBall(GameObject layer)
     {
-        Vector3 b = Ball.boll.transform.position;
         return layer.GetComponentsInChildren<BoxCollider>().Select(c => c.gameObject)
-            .OrderBy(t => (t.transform.position - new Vector3(b.x, t.transform.position.y, b.z)).magnitude).First();
+            .OrderBy(t => Flat(t.transform.position - Ball.boll.transform.position)).First();
+    }
+
+    protected static float Flat(Vector3 v) => new Vector3(v.x, 0, v.z).magnitude;
+
+    // Paints the tile that the ball comes down on red, as the tower builder does, and plays until the ball lands on it.
+    protected void FailOnRed(out GameObject tile)
+    {
+        tile = Lays.layfatherList.Where(l => l != null).Select(TileUnderBall)
+            .First(t => t.GetComponent<Collider>().enabled && Flat(t.transform.position - Ball.boll.transform.position) < 0.2f);
+        tile.GetComponent<MeshRenderer>().material = Resources.Load<Material>("red");
+        for (int i = 0; i < 200 && !Ball.relifefather.activeSelf; i++)
+        {
+            game.Do("run 1");
+        }
     }
 }
