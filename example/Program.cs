@@ -85,7 +85,7 @@ public class Game
     public string Show()
     {
         var ui = Get<GamePasue>().GetComponentsInChildren<RectTransform>().Select(t => t.gameObject).Where(g => g.activeInHierarchy).ToList();
-        string panels = string.Join(" ", ui.Where(g => g.GetComponents<Component>().Length == 1 && !g.name.StartsWith("Background") && !g.name.StartsWith("Checkmark")).Select(g => g.name));
+        string panels = string.Join(" ", ui.Where(g => !g.GetComponents<Behaviour>().Any(b => b is Text || b is Image || b is Toggle || b is MonoBehaviour)).Select(g => g.name));
         string texts = string.Join(" | ", ui.Select(g => g.GetComponent<Text>()).Where(t => t != null && t.text != "").Select(t => t.name + " " + t.text));
         string shown = $"ui: {panels}\ntext: {texts}\n";
         if (Get<ScrollList>().gameObject.activeInHierarchy)
