@@ -79,7 +79,7 @@ public class Game
         return (sounds + sparks > 0 ? $"bounce sound x{sounds}, Blue particles x{sparks}\n" : "") + Show();
     }
 
-    static ParticleSystem Blue => Get<bollMove>().gaizi.transform.Cast<Transform>().First(t => t.name == "Blue").GetComponent<ParticleSystem>();
+    static ParticleSystem Blue => GameObject.Find("Blue").GetComponent<ParticleSystem>();
 
     // What a player sees: the panels and texts that show, the moving menu parts, the skins, the tower.
     public string Show()
@@ -93,12 +93,11 @@ public class Game
             string page = string.Concat(Get<ScrollList>().toggles.Select(t => t.isOn ? "X" : "o"));
             shown += $"menu: pages {Get<ScrollList>().GetComponent<ScrollRect>().horizontalNormalizedPosition:0.00} [{page}] | title {Get<TextEffect>().text.sizeDelta.x:0} wide | gift {Get<libaoEffect>().libao.localEulerAngles.z:0}°\n";
         }
-        foreach (MonoBehaviour skins in new MonoBehaviour[] { Get<bollMatrielChange>(), Get<bollMatrielChange2>() })
+        foreach (var (name, images) in new[] { ("bollMatrielChange", Get<bollMatrielChange>().bollImage), ("bollMatrielChange2", Get<bollMatrielChange2>().bollImage) })
         {
-            var images = (GameObject[])skins.GetType().GetField("bollImage").GetValue(skins);
             if (images[0].activeInHierarchy)
             {
-                shown += skins.GetType().Name + " skins: " + string.Concat(images.Select(i => i.GetComponent<Toggle>()).Select(t => t.isOn ? "X" : t.enabled ? "o" : "-")) + "\n";
+                shown += name + " skins: " + string.Concat(images.Select(i => i.GetComponent<Toggle>()).Select(t => t.isOn ? "X" : t.enabled ? "o" : "-")) + "\n";
             }
         }
         wuxian level = Get<wuxian>();

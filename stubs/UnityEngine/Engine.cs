@@ -11,13 +11,12 @@ namespace UnityEngine
     public static class Time
     {
         internal static double now;
-        public static float time => (float)now;
         public static float deltaTime { get; internal set; }
         public static float timeScale = 1;
     }
 
     public enum KeyCode { Escape }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Moved }
 
     public struct Touch
     {
@@ -91,7 +90,7 @@ namespace UnityEngine
 
     public static class Engine
     {
-        public const float FixedStep = 0.02f;
+        const float FixedStep = 0.02f;
         internal static readonly List<(Object obj, double at)> doomed = new List<(Object, double)>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
@@ -158,14 +157,9 @@ namespace UnityEngine
             foreach (var d in doomed.Where(d => d.at <= Time.now).ToList())
             {
                 doomed.Remove(d);
-                if (d.obj is GameObject g)
+                if (d.obj is GameObject g && !g.destroyed)
                 {
-                    if (!g.destroyed) g.Remove();
-                }
-                else if (d.obj is Component c)
-                {
-                    c.destroyed = true;
-                    c.gameObject.components.Remove(c);
+                    g.Remove();
                 }
             }
         }

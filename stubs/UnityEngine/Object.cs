@@ -115,7 +115,7 @@ namespace UnityEngine
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
-        internal virtual Component Copy() => (Component)MemberwiseClone();
+        internal Component Copy() => (Component)MemberwiseClone();
     }
 
     public class Behaviour : Component

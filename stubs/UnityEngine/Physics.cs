@@ -12,12 +12,6 @@ namespace UnityEngine
         public Vector3 velocity;
         public RigidbodyConstraints constraints;
         internal HashSet<Collider> touching = new HashSet<Collider>();
-        internal override Component Copy()
-        {
-            var copy = (Rigidbody)base.Copy();
-            copy.touching = new HashSet<Collider>();
-            return copy;
-        }
     }
 
     public class Collider : Component
