@@ -29,12 +29,14 @@ public class Game
         switch (word[0])
         {
             case "run":
-                for (int i = 0; i < int.Parse(word[1]); i++)
+                AudioSource sound = Get<bollMove>().bollAudio;
+                ParticleSystem blue = Blue;
+                for (int i = int.Parse(word[1]); i > 0; i--)
                 {
-                    bool heard = Get<bollMove>().bollAudio.isPlaying, seen = Blue.isPlaying;
+                    bool heard = sound.isPlaying, seen = blue.isPlaying;
                     Engine.Frame(FrameTime);
-                    sounds += !heard && Get<bollMove>().bollAudio.isPlaying ? 1 : 0;
-                    sparks += !seen && Blue.isPlaying ? 1 : 0;
+                    sounds += !heard && sound.isPlaying ? 1 : 0;
+                    sparks += !seen && blue.isPlaying ? 1 : 0;
                 }
                 break;
             case "axis":
