@@ -46,6 +46,7 @@ public class Sceneschange : MonoBehaviour
             else if (gamecanpause == true)
             {
                 gamepause.SetActive(true);
+                Time.timeScale = 0;
             }
         }
     }

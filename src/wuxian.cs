@@ -306,7 +306,7 @@ public List<GameObject> layfatherList = new List<GameObject>();
             skybox.SetColor("_EmisColor", c);
   
             d = Color.Lerp(d, grayColor, skyspeed * Time.deltaTime);
-            banmaterial.SetColor(" _RimColor", d);
+            banmaterial.SetColor("_RimColor", d);
             banmaterial.SetColor("_InnerColor", d);
         }
         if (skytime > 2)
@@ -324,7 +324,7 @@ public List<GameObject> layfatherList = new List<GameObject>();
             // skynum comes from SkyTextureChange, which draws a value from 0 to 9. That matches
             // the ten entries of bancolor, so the tint goes with the chosen sky.
             d = Color.Lerp(d, bancolor[skynum], skyspeed * Time.deltaTime);
-            banmaterial.SetColor(" _RimColor", d);
+            banmaterial.SetColor("_RimColor", d);
             banmaterial.SetColor("_InnerColor", d);
         }
         if (skytime>4)
@@ -341,7 +341,7 @@ public List<GameObject> layfatherList = new List<GameObject>();
     }
     public void BanColorChange()
     {
-        banmaterial.SetColor(" _RimColor", bancolor[skynum]);
+        banmaterial.SetColor("_RimColor", bancolor[skynum]);
         banmaterial.SetColor("_InnerColor", bancolor[skynum]);
         d = bancolor[skynum];
     }

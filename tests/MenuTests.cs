@@ -49,8 +49,11 @@ public class MenuTests : Play
 
         game.Do("click Sceneschange.Gamestart");
         game.Do("esc");
+        Vector3 ball = Ball.boll.transform.position;
+        game.Do("run 20");
         Assert.True(Menu.gamepause.activeSelf);
         Assert.False(Menu.quit.activeSelf);
+        Assert.Equal(ball, Ball.boll.transform.position);
 
         game.Do("click Sceneschange.Gamequit");
         Assert.False(Application.isPlaying);
