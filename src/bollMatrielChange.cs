@@ -335,7 +335,7 @@ public class bollMatrielChange : MonoBehaviour
                 }
                 if (item.name == "Background")
                 {
-                    item.GetComponent<Image>().color = new Color(1f, 1f, 1f);
+                    item.GetComponent<Image>().color = Color.white;
                 }
             }
         }

@@ -89,7 +89,7 @@ public class bollMatrielChange2 : MonoBehaviour
             }
             if (item.name == "Background")
             {
-                item.GetComponent<Image>().color = new Color(1f, 1f, 1f);
+                item.GetComponent<Image>().color = Color.white;
             }
         }
     }

@@ -366,7 +366,7 @@ public class bollMove : MonoBehaviour
         GameObject bollprefab = Resources.Load(bollprefabname[bollnum]) as GameObject;
         GameObject bollprefab3 = GameObject.Instantiate(bollprefab);
         bollprefab3.transform.parent = boll.transform;
-        bollprefab3.transform.localPosition = new Vector3(0, 0, 0);
+        bollprefab3.transform.localPosition = Vector3.zero;
         // Scaled by the parent's x scale only, so the parent ball is assumed uniformly scaled.
         bollprefab3.transform.localScale = bollprefab3.transform.localScale * boll.transform.localScale.x;
 

@@ -46,13 +46,13 @@ public class wuxian : MonoBehaviour
     public float skyspeed;
     private int skynum;
     public Material banmaterial;
-    private Color c = new Color(1,1,1f);
+    private Color c = Color.white;
 
     private Color[] bancolor =
     {new Color(0.643f,0.467f,0.975f),new Color(1,0.376f,0.761f),new Color(0.875f,0.51f,0.282f),new Color(0.627f,0.455f,1),new Color(0.478f,0.604f,1),
     new Color(0.984f,0.56f,0.769f),new Color(0.729f,0.521f,0.784f),new Color(0.463f,0.855f,0.835f),new Color(0.514f,0.706f,1),new Color(0.949f,0.459f,0.439f)
     };
-    private Color d = new Color(0, 0, 0f);
+    private Color d = Color.black;
     //-------------------------SkyBox
 
 public List<GameObject> layfatherList = new List<GameObject>();
@@ -99,7 +99,7 @@ public List<GameObject> layfatherList = new List<GameObject>();
         if (levelcanmove)
         {
             levelstext.anchoredPosition3D = Vector3.Lerp(levelstext.anchoredPosition3D,
-                new Vector3(0, 0, 0), 3 * Time.deltaTime);
+                Vector3.zero, 3 * Time.deltaTime);
             // For the first two seconds the banner eases toward the centre. After that both lerps
             // run in the same frame and the second one pulls it toward x = -1800.
             if (levelTime>2)
@@ -295,17 +295,15 @@ public List<GameObject> layfatherList = new List<GameObject>();
 
     public void SkyBoxTextureChange()
     {
-        Color grayColor = new Color(1, 1, 1);
-        Color darkColor = new Color(0, 0, 0);
         // The fade has three phases. From 0 to 2 s the sky dims toward black and the tint moves
         // toward white. After 2 s a new sky texture is chosen once and both fade back in. Past 4 s
         // the change stops.
         if (skytime < 2)
         {
-            c = Color.Lerp(c, darkColor, skyspeed*Time.deltaTime);
+            c = Color.Lerp(c, Color.black, skyspeed*Time.deltaTime);
             skybox.SetColor("_EmisColor", c);
   
-            d = Color.Lerp(d, grayColor, skyspeed * Time.deltaTime);
+            d = Color.Lerp(d, Color.white, skyspeed * Time.deltaTime);
             banmaterial.SetColor("_RimColor", d);
             banmaterial.SetColor("_InnerColor", d);
         }
@@ -318,7 +316,7 @@ public List<GameObject> layfatherList = new List<GameObject>();
                 SkyTextureChange();
                 skytextureischange = false;
             } 
-            c = Color.Lerp(c, grayColor, skyspeed * Time.deltaTime);
+            c = Color.Lerp(c, Color.white, skyspeed * Time.deltaTime);
             skybox.SetColor("_EmisColor", c);
  
             // skynum comes from SkyTextureChange, which draws a value from 0 to 9. That matches
