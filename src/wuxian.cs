@@ -46,13 +46,13 @@ public class wuxian : MonoBehaviour
     public float skyspeed;
     private int skynum;
     public Material banmaterial;
-    private Color c = Color.white;
+    private Color skytint = Color.white;
 
     private Color[] bancolor =
     {new Color(0.643f,0.467f,0.975f),new Color(1,0.376f,0.761f),new Color(0.875f,0.51f,0.282f),new Color(0.627f,0.455f,1),new Color(0.478f,0.604f,1),
     new Color(0.984f,0.56f,0.769f),new Color(0.729f,0.521f,0.784f),new Color(0.463f,0.855f,0.835f),new Color(0.514f,0.706f,1),new Color(0.949f,0.459f,0.439f)
     };
-    private Color d = Color.black;
+    private Color bantint = Color.black;
     //-------------------------SkyBox
 
 public List<GameObject> layfatherList = new List<GameObject>();
@@ -90,10 +90,9 @@ public List<GameObject> layfatherList = new List<GameObject>();
         laycreat.LayFatherTest();
         
   
-      // Fraction of the level descended, from xialuonum over (10 + 10*levels - 1). At level 1 that
-      // is 19, so a xialuonum of 10 gives about 0.53.
-      float l = bollMove.xialuonum / (10f + levels*10f - 1.0f);
-        levelslider.value = l;
+        // Fraction of the level descended, from xialuonum over (10 + 10*levels - 1). At level 1 that
+        // is 19, so a xialuonum of 10 gives about 0.53.
+        levelslider.value = bollMove.xialuonum / (10f + levels*10f - 1.0f);
         //--------------------------------levelUI
         levelTime += Time.deltaTime;
         if (levelcanmove)
@@ -170,17 +169,17 @@ public List<GameObject> layfatherList = new List<GameObject>();
         for (int i = 0; i < (levels - 1) * 10; i++)
         {
             GameObject zhuzi = GameObject.Find("zhuzi");
-            GameObject w = Instantiate(layfather);
+            GameObject lay = Instantiate(layfather);
             // Repeat layers start at height index 20, the same offset CreatLayFinal uses. With i
             // ranging over (levels-1)*10, the final layer sits at index (levels-1)*10 + 20, right
             // above the last one.
-            w.transform.position = new Vector3(0, (i + 20) * heigh, 0);
+            lay.transform.position = new Vector3(0, (i + 20) * heigh, 0);
             int s = Random.Range(0, 5);
-            w.transform.Rotate(new Vector3(0, s * 30, 0));
-            w.transform.parent = zhuzi.transform;
+            lay.transform.Rotate(new Vector3(0, s * 30, 0));
+            lay.transform.parent = zhuzi.transform;
 
             List<Transform> cubeList = new List<Transform>();//建立一个存储带有cube组件的对象的数组
-            foreach (Transform child in w.transform)
+            foreach (Transform child in lay.transform)
             {
                 cubeList.Add(child);
             }
@@ -205,7 +204,7 @@ public List<GameObject> layfatherList = new List<GameObject>();
                 Destroy(cubeList[j].gameObject);
             }
          
-            laycreat.layfatherList.Add(w);
+            laycreat.layfatherList.Add(lay);
         }
     }
     public void CreateLayReapeat2(int levels)
@@ -213,14 +212,14 @@ public List<GameObject> layfatherList = new List<GameObject>();
         for (int i = 0; i < (10 * (levels-1)); i++)
         {
             GameObject zhuzi = GameObject.Find("zhuzi");
-            GameObject w = Instantiate(layfather2);
-            w.transform.position = new Vector3(0, (i + 30) * heigh, 0);
+            GameObject lay = Instantiate(layfather2);
+            lay.transform.position = new Vector3(0, (i + 30) * heigh, 0);
             int s = Random.Range(0, 5);
-            w.transform.Rotate(new Vector3(0, s * 30, 0));
-            w.transform.parent = zhuzi.transform;
+            lay.transform.Rotate(new Vector3(0, s * 30, 0));
+            lay.transform.parent = zhuzi.transform;
 
             List<Transform> cubeList = new List<Transform>();//建立一个存储带有cube组件的对象的数组
-            foreach (Transform child in w.transform)
+            foreach (Transform child in lay.transform)
             {
                 if (child.transform.tag=="cube")
                 {
@@ -233,7 +232,7 @@ public List<GameObject> layfatherList = new List<GameObject>();
             int d = levels-5;
             if (j>d)
             {
-                foreach (Transform child in w.transform) 
+                foreach (Transform child in lay.transform) 
                 {
                     if (child.transform.tag == "cube2")
                     {
@@ -257,7 +256,7 @@ public List<GameObject> layfatherList = new List<GameObject>();
                 Destroy(cubeList[j].gameObject);
             }
          
-            laycreat.layfatherList.Add(w);
+            laycreat.layfatherList.Add(lay);
         }
         CreatLayFinal(levels*10);
     }
@@ -287,10 +286,10 @@ public List<GameObject> layfatherList = new List<GameObject>();
     public void CreatLayFinal(int i)
     {
         GameObject zhuzi = GameObject.Find("zhuzi");
-        GameObject w = Instantiate(layfather3);
-        w.transform.position = new Vector3(0, (i+ 20) * heigh, 0);
-        laycreat.layfatherList.Add(w);
-        w.transform.parent = zhuzi.transform;
+        GameObject lay = Instantiate(layfather3);
+        lay.transform.position = new Vector3(0, (i+ 20) * heigh, 0);
+        laycreat.layfatherList.Add(lay);
+        lay.transform.parent = zhuzi.transform;
     }
 
     public void SkyBoxTextureChange()
@@ -300,12 +299,12 @@ public List<GameObject> layfatherList = new List<GameObject>();
         // the change stops.
         if (skytime < 2)
         {
-            c = Color.Lerp(c, Color.black, skyspeed*Time.deltaTime);
-            skybox.SetColor("_EmisColor", c);
+            skytint = Color.Lerp(skytint, Color.black, skyspeed*Time.deltaTime);
+            skybox.SetColor("_EmisColor", skytint);
   
-            d = Color.Lerp(d, Color.white, skyspeed * Time.deltaTime);
-            banmaterial.SetColor("_RimColor", d);
-            banmaterial.SetColor("_InnerColor", d);
+            bantint = Color.Lerp(bantint, Color.white, skyspeed * Time.deltaTime);
+            banmaterial.SetColor("_RimColor", bantint);
+            banmaterial.SetColor("_InnerColor", bantint);
         }
         if (skytime > 2)
         {
@@ -316,14 +315,14 @@ public List<GameObject> layfatherList = new List<GameObject>();
                 SkyTextureChange();
                 skytextureischange = false;
             } 
-            c = Color.Lerp(c, Color.white, skyspeed * Time.deltaTime);
-            skybox.SetColor("_EmisColor", c);
+            skytint = Color.Lerp(skytint, Color.white, skyspeed * Time.deltaTime);
+            skybox.SetColor("_EmisColor", skytint);
  
             // skynum comes from SkyTextureChange, which draws a value from 0 to 9. That matches
             // the ten entries of bancolor, so the tint goes with the chosen sky.
-            d = Color.Lerp(d, bancolor[skynum], skyspeed * Time.deltaTime);
-            banmaterial.SetColor("_RimColor", d);
-            banmaterial.SetColor("_InnerColor", d);
+            bantint = Color.Lerp(bantint, bancolor[skynum], skyspeed * Time.deltaTime);
+            banmaterial.SetColor("_RimColor", bantint);
+            banmaterial.SetColor("_InnerColor", bantint);
         }
         if (skytime>4)
         {
@@ -341,6 +340,6 @@ public List<GameObject> layfatherList = new List<GameObject>();
     {
         banmaterial.SetColor("_RimColor", bancolor[skynum]);
         banmaterial.SetColor("_InnerColor", bancolor[skynum]);
-        d = bancolor[skynum];
+        bantint = bancolor[skynum];
     }
 }
