@@ -39,10 +39,9 @@ public class laycreat : MonoBehaviour//已知父物体的世界坐标给其子�
     void Update()
     {
         LayFatherTest();
-        int count = layfatherList.Count;
         // Below 15 live layers, 10 more are added; the first five batches use layfather, later
         // ones layfather2.
-        if (count < 15)
+        if (layfatherList.Count < 15)
         {
             if (laycreatnum <= 3)
             {
@@ -69,21 +68,21 @@ public class laycreat : MonoBehaviour//已知父物体的世界坐标给其子�
         for (int i = 1; i < 6; i++)//随机删除某个子物体，并将父物体加入一个list中
         {
 
-            GameObject layfatherTest = GameObject.Instantiate(layfather);
+            GameObject lay = GameObject.Instantiate(layfather);
             // First five layers keep 7 of 8 tiles and no red tile, giving a safe start.
-            layfatherTest.transform.position = new Vector3(0, i * heigh, 0); ;
-            layfatherTest.transform.parent = zhuzi.transform;
-            List<Transform> child1 = new List<Transform>();
-            foreach (Transform child in layfatherTest.transform)
+            lay.transform.position = new Vector3(0, i * heigh, 0);
+            lay.transform.parent = zhuzi.transform;
+            List<Transform> cubeList = new List<Transform>();
+            foreach (Transform child in lay.transform)
             {
-                child1.Add(child);
+                cubeList.Add(child);
             }
             j = Random.Range(0, 8);
             // Destroy is deferred, so the list entry is also removed to keep later indices on live
             // tiles.
-            Destroy(child1[j].gameObject);
-            child1.RemoveAt(j);
-            layfatherList.Add(layfatherTest);
+            Destroy(cubeList[j].gameObject);
+            cubeList.RemoveAt(j);
+            layfatherList.Add(lay);
         }
     }
     /// <summary>
@@ -93,33 +92,33 @@ public class laycreat : MonoBehaviour//已知父物体的世界坐标给其子�
     {
         for (int i = 0; i < 14; i++)
         {
-            GameObject layfatherTest2 = GameObject.Instantiate(layfather);
+            GameObject lay = GameObject.Instantiate(layfather);
             // Continues heights from index 6, following the five starting layers.
-            layfatherTest2.transform.position = new Vector3(0, (i + 6) * heigh, 0);
+            lay.transform.position = new Vector3(0, (i + 6) * heigh, 0);
             int p = Random.Range(0, 5);
             // Rotation is one of 0, 30, 60, 90 or 120 degrees about Y.
-            layfatherTest2.transform.Rotate(new Vector3(0, p * 30, 0));
-            layfatherTest2.transform.parent = zhuzi.transform;
-            List<Transform> child1 = new List<Transform>();
-            foreach (Transform child in layfatherTest2.transform)
+            lay.transform.Rotate(new Vector3(0, p * 30, 0));
+            lay.transform.parent = zhuzi.transform;
+            List<Transform> cubeList = new List<Transform>();
+            foreach (Transform child in lay.transform)
             {
-                child1.Add(child);
+                cubeList.Add(child);
             }
             j = Random.Range(0, 8);
-            Destroy(child1[j].gameObject);
-            child1.RemoveAt(j);
+            Destroy(cubeList[j].gameObject);
+            cubeList.RemoveAt(j);
             p = Random.Range(0, 7);
             if (p > 3)
             {
                 // Red only when p is 4 to 6, about three in seven layers.
-                child1[p].gameObject.GetComponent<MeshRenderer>().material = Resources.Load<Material>("red");
+                cubeList[p].gameObject.GetComponent<MeshRenderer>().material = Resources.Load<Material>("red");
             }
             // The red candidate leaves the list even if not red, so the next removal cannot take
             // it.
-            child1.RemoveAt(p);
+            cubeList.RemoveAt(p);
             j = Random.Range(0, 6);
-            Destroy(child1[j].gameObject);
-            layfatherList.Add(layfatherTest2);
+            Destroy(cubeList[j].gameObject);
+            layfatherList.Add(lay);
         }
 
     }
@@ -131,32 +130,32 @@ public class laycreat : MonoBehaviour//已知父物体的世界坐标给其子�
     {
         for (int i = 0; i < 10; i++)
         {
-            GameObject layfatherTest2 = GameObject.Instantiate(layfather);
+            GameObject lay = GameObject.Instantiate(layfather);
             // Each batch sits 10 layers above the last, starting after the 20 placed in Start.
-            layfatherTest2.transform.position = new Vector3(0, (i + 20 + laycreatnum * 10) * heigh, 0);
+            lay.transform.position = new Vector3(0, (i + 20 + laycreatnum * 10) * heigh, 0);
             int p = Random.Range(0, 5);
-            layfatherTest2.transform.Rotate(new Vector3(0, p * 30, 0));
-            layfatherTest2.transform.parent = zhuzi.transform;
-            List<Transform> child1 = new List<Transform>();
-            foreach (Transform child in layfatherTest2.transform)
+            lay.transform.Rotate(new Vector3(0, p * 30, 0));
+            lay.transform.parent = zhuzi.transform;
+            List<Transform> cubeList = new List<Transform>();
+            foreach (Transform child in lay.transform)
             {
-                child1.Add(child);
+                cubeList.Add(child);
             }
             j = Random.Range(0, 8);
-            Destroy(child1[j].gameObject);
-            child1.RemoveAt(j);
+            Destroy(cubeList[j].gameObject);
+            cubeList.RemoveAt(j);
             p = Random.Range(0, 7);
             if (p > 3)
             {
-                child1[p].gameObject.GetComponent<MeshRenderer>().material = Resources.Load<Material>("red");
-                child1.RemoveAt(p);
+                cubeList[p].gameObject.GetComponent<MeshRenderer>().material = Resources.Load<Material>("red");
+                cubeList.RemoveAt(p);
             }
             if (p > 2)
             {
                 j = Random.Range(0, 6);
-                Destroy(child1[j].gameObject);
+                Destroy(cubeList[j].gameObject);
             }
-            layfatherList.Add(layfatherTest2);
+            layfatherList.Add(lay);
         }
     }
     /// <summary>
@@ -166,24 +165,24 @@ public class laycreat : MonoBehaviour//已知父物体的世界坐标给其子�
     {
         for (int i = 0; i < 10; i++)
         {
-            GameObject layfatherTest2 = GameObject.Instantiate(layfather2);
-            layfatherTest2.transform.position = new Vector3(0, (i + 20 + laycreatnum * 10) * heigh, 0);
+            GameObject lay = GameObject.Instantiate(layfather2);
+            lay.transform.position = new Vector3(0, (i + 20 + laycreatnum * 10) * heigh, 0);
             int p = Random.Range(0, 5);
-            layfatherTest2.transform.Rotate(new Vector3(0, p * 30, 0));
-            layfatherTest2.transform.parent = zhuzi.transform;
-            List<Transform> child1 = new List<Transform>();
-            foreach (Transform child in layfatherTest2.transform)
+            lay.transform.Rotate(new Vector3(0, p * 30, 0));
+            lay.transform.parent = zhuzi.transform;
+            List<Transform> cubeList = new List<Transform>();
+            foreach (Transform child in lay.transform)
             {
                 if (child.transform.tag == "cube")
                 {
-                    child1.Add(child);
+                    cubeList.Add(child);
                 }
             }
             j = Random.Range(0, 7);
             // When j is 5 or 6, all cube2 tiles on this layer are removed too.
             if (j > 4)
             {
-                foreach (Transform child in layfatherTest2.transform)
+                foreach (Transform child in lay.transform)
                 {
                     if (child.transform.tag == "cube2")
                     {
@@ -191,19 +190,19 @@ public class laycreat : MonoBehaviour//已知父物体的世界坐标给其子�
                     }
                 }
             }
-            Destroy(child1[j].gameObject);
-            child1.RemoveAt(j);
+            Destroy(cubeList[j].gameObject);
+            cubeList.RemoveAt(j);
             p = Random.Range(0, 6);
             // This layout always turns one tile red; only p 4 or 5 also removes another tile.
-            child1[p].gameObject.GetComponent<MeshRenderer>().material = Resources.Load<Material>("red");
+            cubeList[p].gameObject.GetComponent<MeshRenderer>().material = Resources.Load<Material>("red");
             if (p > 3)
             {
-                child1.RemoveAt(p);
+                cubeList.RemoveAt(p);
                 j = Random.Range(0, 5);
-                Destroy(child1[j].gameObject);
+                Destroy(cubeList[j].gameObject);
             }
 
-            layfatherList.Add(layfatherTest2);
+            layfatherList.Add(lay);
         }
     }
 
