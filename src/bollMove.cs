@@ -8,7 +8,7 @@ public class bollMove : MonoBehaviour
     private Transform bollTrans;//小球的Trans
     private Transform gaiziTrans;//盖子的Trans
 
-    private Vector3 B = new Vector3(6, 6, 6);//定义摄像机的新位置
+    private Vector3 cameraTarget = new Vector3(6, 6, 6);//定义摄像机的新位置
     public GameObject boll;
     public GameObject gaizi;
     public Transform camera;
@@ -24,7 +24,7 @@ public class bollMove : MonoBehaviour
     public GameObject gameover;//失败界面
     public GameObject relifefather;//复活界面
     float relifetime = 0;//复活计时器
-    private bool failer = true;//失败后的禁停开关
+    private bool canfail = true;//失败后的禁停开关
 
     private bool scorecanadd = true;//加分开关，判断是不是有绿色块
 
@@ -69,8 +69,7 @@ public class bollMove : MonoBehaviour
         GameBeginScore();
         if(PlayerPrefs.HasKey("demonnum"))
         {
-            int demonnumlibao = PlayerPrefs.GetInt("demonnum");
-            demonnum.text = demonnumlibao + "";
+            demonnum.text = PlayerPrefs.GetInt("demonnum") + "";
         }
         else
         {
@@ -87,34 +86,34 @@ public class bollMove : MonoBehaviour
         gaiziHight = gaiziTrans.position.y;
         // Positive once the ball has dropped more than one unit plus one layer spacing below the
         // lid; heigh may be negative, hence Abs.
-        float i = gaiziHight - bollHight-1;
-        // Example: heigh = -2, lid at y 0, ball at y -3.5 gives i = 2.5 > 2, so the lid steps down
+        float drop = gaiziHight - bollHight-1;
+        // Example: heigh = -2, lid at y 0, ball at y -3.5 gives drop = 2.5 > 2, so the lid steps down
         // one layer.
-        if (i > Mathf.Abs(laycreat.heigh))
+        if (drop > Mathf.Abs(laycreat.heigh))
         {
             CubeFly();
             // Moving the lid by heigh keeps it one layer lower, so the test above fires once per
             // layer cleared.
             gaiziTrans.position += new Vector3(0, laycreat.heigh, 0);
             move = true;
-            GameObject addtwo = GameObject.Instantiate(addone, boll.transform.position, addone.transform.rotation);
+            GameObject popup = GameObject.Instantiate(addone, boll.transform.position, addone.transform.rotation);
             // The popup shows the lid's child count at this moment, which includes earlier popups
             // still parented to it.
-            addtwo.GetComponent<TextMesh>().text =  "+"+ gaizi.transform.childCount;
+            popup.GetComponent<TextMesh>().text =  "+"+ gaizi.transform.childCount;
             // Parenting to the lid makes childCount grow with each live popup; the 0.8 s destroy
             // shrinks it again.
-            addtwo.transform.parent = gaizi.transform;
-            GameObject.Destroy(addtwo, 0.8f);
+            popup.transform.parent = gaizi.transform;
+            GameObject.Destroy(popup, 0.8f);
         }
         // Camera target keeps the offset captured in Start, so it trails the lid rather than the
         // ball.
-        B = gaiziTrans.position + offset;
+        cameraTarget = gaiziTrans.position + offset;
         if(move)
         {
-            camera.transform.position = Vector3.Lerp(camera.transform.position, B, Time.deltaTime * 4);
-            // Lerp only nears B, so this exact match may take many frames; move stays true until
+            camera.transform.position = Vector3.Lerp(camera.transform.position, cameraTarget, Time.deltaTime * 4);
+            // Lerp only nears cameraTarget, so this exact match may take many frames; move stays true until
             // Vector3 equality (within Unity's tolerance) holds.
-            if (camera.transform.position == B)
+            if (camera.transform.position == cameraTarget)
             {
                 move = false;
             }
@@ -161,8 +160,8 @@ public class bollMove : MonoBehaviour
         if (coll.gameObject.GetComponent<MeshRenderer>().material.name == "red (Instance)" || coll.gameObject.GetComponent<MeshRenderer>().material.name == "red")
         {
             relifetime = 0;
-            // failer blocks a second fail sequence until GameRelife resets it.
-            if(failer == true)
+            // A cleared canfail blocks a second fail sequence until GameRelife sets it again.
+            if(canfail == true)
             {
                 relifefather.SetActive(true);
                 // Freezes every axis but Y, so the ball can still fall while the revive panel is
@@ -173,7 +172,7 @@ public class bollMove : MonoBehaviour
                 MaxScore();
                 bollAudio.volume = 0.2f;
                 GameObject.Find("score").SetActive(false);
-                failer = false;
+                canfail = false;
                 // Turning the red tile yellow stops the same tile matching the red check after a
                 // revive.
                 coll.gameObject.GetComponent<MeshRenderer>().material = Resources.Load<Material>("yellow");
@@ -254,8 +253,7 @@ public class bollMove : MonoBehaviour
         {
             if (PlayerPrefs.HasKey("wuxianmaxscore"))
             {
-                int wuxianmaxscore2 = PlayerPrefs.GetInt("wuxianmaxscore");
-                wuxianmaxscore.text = wuxianmaxscore2 + "";
+                wuxianmaxscore.text = PlayerPrefs.GetInt("wuxianmaxscore") + "";
             }
         }
         if (!PlayerPrefs.HasKey("guankamaxscore"))
@@ -267,8 +265,7 @@ public class bollMove : MonoBehaviour
         {
             if (PlayerPrefs.HasKey("guankamaxscore"))
             {
-                int guankamaxscore2 = PlayerPrefs.GetInt("guankamaxscore");
-                guankamaxscore.text = guankamaxscore2 + "";
+                guankamaxscore.text = PlayerPrefs.GetInt("guankamaxscore") + "";
             }
         }
         if (!PlayerPrefs.HasKey("maxscore"))
@@ -320,8 +317,7 @@ public class bollMove : MonoBehaviour
                     }
                     else
                     {
-                        int gamemannergescore2 = PlayerPrefs.GetInt("wuxianmaxscore");
-                        maxscore1.GetComponent<Text>().text = gamemannergescore2 + "";
+                        maxscore1.GetComponent<Text>().text = gamemannergescore + "";
                         score2.GetComponent<Text>().text = score + "";
                         score3.GetComponent<Text>().text = score + "";
                     }
@@ -344,8 +340,7 @@ public class bollMove : MonoBehaviour
                     }
                     else
                     {
-                        int gamemannergescore2 = PlayerPrefs.GetInt("guankamaxscore");
-                        maxscore1.GetComponent<Text>().text = gamemannergescore2 + "";
+                        maxscore1.GetComponent<Text>().text = gamemannergescore + "";
                         score2.GetComponent<Text>().text = score + "";
                         score3.GetComponent<Text>().text = score + "";
                     }
@@ -363,12 +358,11 @@ public class bollMove : MonoBehaviour
         // must stay the same length and order.
         int bollnum = PlayerPrefs.GetInt("bollNum");
         // Defaults to 0 when no skin was saved.
-        GameObject bollprefab = Resources.Load(bollprefabname[bollnum]) as GameObject;
-        GameObject bollprefab3 = GameObject.Instantiate(bollprefab);
-        bollprefab3.transform.parent = boll.transform;
-        bollprefab3.transform.localPosition = Vector3.zero;
+        GameObject bollskin = GameObject.Instantiate(Resources.Load<GameObject>(bollprefabname[bollnum]));
+        bollskin.transform.parent = boll.transform;
+        bollskin.transform.localPosition = Vector3.zero;
         // Scaled by the parent's x scale only, so the parent ball is assumed uniformly scaled.
-        bollprefab3.transform.localScale = bollprefab3.transform.localScale * boll.transform.localScale.x;
+        bollskin.transform.localScale = bollskin.transform.localScale * boll.transform.localScale.x;
 
         for (int i = 0; i < texiao.Length; i++)
         {
@@ -400,7 +394,7 @@ public class bollMove : MonoBehaviour
         laycreat.anglarSpeed = 10;
         gameover.SetActive(false);
         bollAudio.volume = 1;
-        failer = true;
+        canfail = true;
     }
     /// <summary>
     /// 游戏结束砖块下落销毁
@@ -408,8 +402,7 @@ public class bollMove : MonoBehaviour
     /// <param name="gameObject"></param>
     public void CubeDesTroy(GameObject gameObject)
     {
-        Transform[] cubeChild0 = gameObject.transform.parent.gameObject.GetComponentsInChildren<Transform>();
-        foreach (Transform cubeChild in cubeChild0)
+        foreach (Transform cubeChild in gameObject.transform.parent.gameObject.GetComponentsInChildren<Transform>())
         {
             if (cubeChild.gameObject.tag == "cube" || cubeChild.gameObject.tag == "cube3")
             {
