@@ -70,8 +70,7 @@ public class Sceneschange : MonoBehaviour
     {
         gamemannerge.SetActive(false);
         // Removes child layers tagged lay before level mode starts.
-        Transform[] Badchlid = transform.GetComponentsInChildren<Transform>();
-        foreach (Transform child in Badchlid)
+        foreach (Transform child in transform.GetComponentsInChildren<Transform>())
         {
             if (child.gameObject.tag == "lay")
             {

@@ -39,8 +39,7 @@ public class bollMatrielChange2 : MonoBehaviour
             bollImage[i].GetComponent<Toggle>().isOn = false;
             bollImage[i].GetComponent<Toggle>().enabled = false;
 
-            Transform[] obj = bollImage[i].GetComponentsInChildren<Transform>();
-            foreach (Transform item in obj)
+            foreach (Transform item in bollImage[i].GetComponentsInChildren<Transform>())
             {
                 if (item.name == "Checkmark")
                 {
@@ -80,8 +79,7 @@ public class bollMatrielChange2 : MonoBehaviour
     public void BollImageCanChoose(int j)
     {
         bollImage[j].GetComponent<Toggle>().enabled = true;
-        Transform[] obj = bollImage[j].GetComponentsInChildren<Transform>();
-        foreach (Transform item in obj)
+        foreach (Transform item in bollImage[j].GetComponentsInChildren<Transform>())
         {
             if (item.name == "Checkmark")
             {
@@ -188,8 +186,7 @@ public class bollMatrielChange2 : MonoBehaviour
                 PlayerPrefs.SetInt("bollNum", bollchoosenum);///保存当前选中的皮肤
             }
         }
-        GameObject[] obj = GameObject.FindGameObjectsWithTag("boll");
-        foreach (GameObject item in obj)
+        foreach (GameObject item in GameObject.FindGameObjectsWithTag("boll"))
         {
             Destroy(item);////摧毀場景裡上一次皮膚
         }

@@ -265,8 +265,7 @@ public List<GameObject> layfatherList = new List<GameObject>();
     {   
         // Every descendant tagged "lay" is destroyed before the next tower is built. The ball and
         // gaizi are then put back at their start offsets below laycreat.heigh.
-        Transform[] lays = zhuzi.GetComponentsInChildren<Transform>();
-        foreach (Transform child in lays)
+        foreach (Transform child in zhuzi.GetComponentsInChildren<Transform>())
         {
           if (child.gameObject.tag =="lay")//如果带有我指定的标签   
             Destroy(child.gameObject);//摧毁这个物体
