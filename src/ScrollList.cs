@@ -11,7 +11,7 @@ public class ScrollList : MonoBehaviour, IBeginDragHandler, IEndDragHandler
     /// </summary>
     float[] pageArray = new float[] { 0, 0.3f, 0.58f };
     float target = 0;
-    private bool IsDrag = true;
+    private bool snapping = true;
     public Toggle[] toggles;
     // Start is called before the first frame update
     void Start()
@@ -23,18 +23,18 @@ public class ScrollList : MonoBehaviour, IBeginDragHandler, IEndDragHandler
     void Update()
     {
         // Snapping is paused while the user drags so it doesn't fight the finger.
-        if(IsDrag == true)
+        if(snapping == true)
         {
             scrollRect.horizontalNormalizedPosition = Mathf.Lerp(scrollRect.horizontalNormalizedPosition, target, Time.deltaTime * 4);
         }
     }
     public void OnBeginDrag(PointerEventData eventData)
     {
-        IsDrag = false;
+        snapping = false;
     }
     public void OnEndDrag(PointerEventData eventData)
     {
-        IsDrag = true;
+        snapping = true;
         float pos = scrollRect.horizontalNormalizedPosition;
         int index = 0;
         float dis = Mathf.Abs(pageArray[index] - pos);
