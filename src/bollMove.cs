@@ -55,7 +55,7 @@ public class bollMove : MonoBehaviour
 
     private int xialuonum2;
     public wuxian wuxian;
-    int demonnum2;
+    int demonreward;
     // Start is called before the first frame update
     void Start()
     {
@@ -303,7 +303,7 @@ public class bollMove : MonoBehaviour
             {
                 // Endless reward: one currency per 20 layers, integer division, e.g. 45 layers
                 // gives 2.
-                demonnum2 = xialuonum2 / 20;
+                demonreward = xialuonum2 / 20;
                 if (PlayerPrefs.HasKey("wuxianmaxscore"))
                 {
                     int gamemannergescore = PlayerPrefs.GetInt("wuxianmaxscore");
@@ -326,7 +326,7 @@ public class bollMove : MonoBehaviour
             if (gamemannerge2.activeSelf == true)
             {
                 // Level reward is a triangular number: levels 5 gives 5*4/2 = 10.
-                demonnum2 = wuxian.levels*(wuxian.levels-1)/2;
+                demonreward = wuxian.levels*(wuxian.levels-1)/2;
                 if (PlayerPrefs.HasKey("guankamaxscore"))
                 {
                     int gamemannergescore = PlayerPrefs.GetInt("guankamaxscore");
@@ -377,11 +377,11 @@ public class bollMove : MonoBehaviour
     {
         relifefather.SetActive(false);
         gameover.SetActive(true);
-        int demonnum3 = PlayerPrefs.GetInt("demonnum");
-        demonnumjiesuan.text = "+" + demonnum2;
-        demonnum3 = demonnum3 + demonnum2;
-        demonnum.text = demonnum3 + "";
-        PlayerPrefs.SetInt("demonnum", demonnum3);
+        int demontotal = PlayerPrefs.GetInt("demonnum");
+        demonnumjiesuan.text = "+" + demonreward;
+        demontotal = demontotal + demonreward;
+        demonnum.text = demontotal + "";
+        PlayerPrefs.SetInt("demonnum", demontotal);
     }
 
     public void GameRelife()
